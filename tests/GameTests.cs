@@ -37,11 +37,13 @@ public class GameTests
     /// <summary>Plays frames until done, at most 70 s of them, and counts them.</summary>
     static int Until(Func<bool> done)
     {
-        int frames = 1;
-        for (Engine.Frame(dt); !done() && frames < 70 / dt; frames++)
+        int frames = 0;
+        do
         {
             Engine.Frame(dt);
+            frames++;
         }
+        while (!done() && frames < 70 / dt);
         return frames;
     }
 
@@ -59,6 +61,7 @@ public class GameTests
         return item;
     }
 
+    /// <summary>Catches what the game writes from here on.</summary>
     static StringWriter Capture()
     {
         StringWriter log = new StringWriter();
