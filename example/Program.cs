@@ -18,7 +18,7 @@ public static class Program
         Engine.scenes["fase01"] = () =>
         {
             GameObject player = Level<Player>();
-            Item("Inimigo", 0, 45).AddComponent<Inimigo>().player = player.transform;
+            Item("Inimigo", 45).AddComponent<Inimigo>().player = player.transform;
         };
         Engine.scenes["fase02"] = () => Level<PlayerFase02>();
     }
@@ -47,10 +47,10 @@ public static class Program
         player.vida = new AudioClip { name = "vida" };
         for (int i = 1; i <= 30; i++)
         {
-            Item("coletaveis", 0, 2 * i);
+            Item("coletaveis", 2 * i);
         }
-        Item("dano", 0, 11);
-        Item("vida", 0, 21);
+        Item("dano", 11);
+        Item("vida", 21);
         return body;
     }
 
@@ -61,10 +61,11 @@ public static class Program
         return panel;
     }
 
-    static GameObject Item(string tag, float x, float z)
+    /// <summary>A tagged collider on the walking line, at z.</summary>
+    public static GameObject Item(string tag, float z)
     {
         GameObject item = new GameObject(tag) { tag = tag };
-        item.transform.position = new Vector3(x, 0, z);
+        item.transform.position = new Vector3(0, 0, z);
         item.AddComponent<Collider>();
         return item;
     }

@@ -51,12 +51,10 @@ public class GameTests
 
     static dynamic Hero => Find("Player").GetComponent<MonoBehaviour>();
 
-    /// <summary>Puts a tagged collider on the player and plays the frame that touches it.</summary>
+    /// <summary>Puts a tagged collider on the standing player and plays the frame that touches it.</summary>
     static GameObject Touch(string tag)
     {
-        GameObject item = new GameObject(tag) { tag = tag };
-        item.transform.position = Find("Player").transform.position;
-        item.AddComponent<Collider>();
+        GameObject item = Program.Item(tag, Find("Player").transform.position.z);
         Engine.Frame(dt);
         return item;
     }
