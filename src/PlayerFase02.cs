@@ -30,6 +30,7 @@ public class PlayerFase02 : MonoBehaviour
     private int score;
     private CharacterController controller;
     private float rotateX;
+    private float rotateY;
     public AudioClip dano;
     public AudioClip coletavel;
     public AudioClip vida;
@@ -109,11 +110,11 @@ public class PlayerFase02 : MonoBehaviour
 
         rotateX += Input.GetAxis("Mouse X") * rotateSpeed;
         transform.localEulerAngles = new Vector3(0, rotateX, 0);
-        // Each frame's pitch change is added to the camera's rotation. The clamp bounds only that
-        // change, not the total.
-        float rotateY = Input.GetAxis("Mouse Y") * rotateSpeed;
+        // Pitch builds up like yaw, but the total is clamped to straight up or down, and the
+        // camera's absolute angle is written each frame.
+        rotateY += Input.GetAxis("Mouse Y") * rotateSpeed;
         rotateY = Mathf.Clamp(rotateY, -90, 90);
-        Camera.main.transform.localRotation *= Quaternion.Euler(-rotateY, 0f, 0f);
+        Camera.main.transform.localRotation = Quaternion.Euler(-rotateY, 0f, 0f);
 
         HUD_SCORE.text = score.ToString();
         HUD_VIDA.text = life.ToString();
@@ -135,6 +136,7 @@ public class PlayerFase02 : MonoBehaviour
     {
         Ganhou.SetActive(true);
         yield return new WaitForSeconds(5);
+        life = 5;
         SceneManager.LoadScene("Final");
     }
 
@@ -182,7 +184,7 @@ public class PlayerFase02 : MonoBehaviour
     void Vendeu()
     {
         // Requires exactly 30 collectibles to move on to the "Final" scene.
-        if (score == 30)
+        if (score == 30 && !Ganhou.activeSelf)
         {
             StartCoroutine(ProximaFase());
         }
@@ -194,6 +196,7 @@ public class PlayerFase02 : MonoBehaviour
         timeLeft--;
         if (timeLeft <= 0)
         {
+            CancelInvoke("Countdown");
             StartCoroutine(TempoEsgotado());
         }
     }

@@ -22,8 +22,8 @@ public class Player : MonoBehaviour
     public GameObject Ganhou;
     public GameObject Perdeu;
     /// <summary>
-    /// Static, so lives carry over scene loads and into later loads of this level. They are reset
-    /// to 5 only on the restart paths.
+    /// Static, so lives carry over scene loads. They are reset to 5 whenever the level is left: on
+    /// the restart paths and on the win, so a new game starts with 5.
     /// </summary>
     private static int life = 5;
     public TMP_Text HUD_SCORE;
@@ -31,6 +31,7 @@ public class Player : MonoBehaviour
     private int score;
     private CharacterController controller;
     private float rotateX;
+    private float rotateY;
     public AudioClip dano;
     public AudioClip coletavel;
     public AudioClip vida;
@@ -115,11 +116,11 @@ public class Player : MonoBehaviour
         // Yaw builds up, and the absolute angle is written each frame.
         rotateX += Input.GetAxis("Mouse X") * rotateSpeed;
         transform.localEulerAngles = new Vector3(0, rotateX, 0);
-        // Pitch is applied to the camera as a change on each frame. The clamp limits only the
-        // change per frame, not the total angle.
-        float rotateY = Input.GetAxis("Mouse Y") * rotateSpeed;
+        // Pitch builds up like yaw, but the total is clamped to straight up or down, and the
+        // camera's absolute angle is written each frame.
+        rotateY += Input.GetAxis("Mouse Y") * rotateSpeed;
         rotateY = Mathf.Clamp(rotateY, -90, 90);
-        Camera.main.transform.localRotation *= Quaternion.Euler(-rotateY, 0f, 0f);
+        Camera.main.transform.localRotation = Quaternion.Euler(-rotateY, 0f, 0f);
 
         HUD_SCORE.text = score.ToString();
         HUD_VIDA.text = life.ToString();
@@ -142,6 +143,7 @@ public class Player : MonoBehaviour
     {
         Ganhou.SetActive(true);
         yield return new WaitForSeconds(5);
+        life = 5;
         SceneManager.LoadScene("Camerafase01");
     }
 
@@ -197,7 +199,7 @@ public class Player : MonoBehaviour
     void Vendeu()
     {
         // Needs exactly 30. Each collectible adds one and is destroyed, so it counts only once.
-        if (score == 30)
+        if (score == 30 && !Ganhou.activeSelf)
         {
             StartCoroutine(ProximaFase());
         }
@@ -210,6 +212,7 @@ public class Player : MonoBehaviour
         timeLeft--;
         if (timeLeft <= 0)
         {
+            CancelInvoke("Countdown");
             StartCoroutine(TempoEsgotado());
         }
     }

@@ -154,9 +154,18 @@ namespace UnityEngine
     public class MonoBehaviour : Component
     {
         internal bool started;
+        HashSet<string> invoking = new HashSet<string>();
 
         public void StartCoroutine(IEnumerator routine) => Engine.StartCoroutine(this, routine);
-        public void InvokeRepeating(string methodName, float time, float repeatRate) => StartCoroutine(Repeat(methodName, time, repeatRate));
+
+        public void InvokeRepeating(string methodName, float time, float repeatRate)
+        {
+            invoking.Add(methodName);
+            StartCoroutine(Repeat(methodName, time, repeatRate));
+        }
+
+        /// <summary>Stops the repeating invokes of that method.</summary>
+        public void CancelInvoke(string methodName) => invoking.Remove(methodName);
 
         /// <summary>Takes the object out of the scene.</summary>
         public static void Destroy(GameObject obj) => Engine.objects.Remove(obj);
@@ -164,7 +173,7 @@ namespace UnityEngine
         IEnumerator Repeat(string methodName, float time, float repeatRate)
         {
             yield return new WaitForSeconds(time);
-            while (true)
+            while (invoking.Contains(methodName))
             {
                 Engine.Call(this, methodName);
                 yield return new WaitForSeconds(repeatRate);

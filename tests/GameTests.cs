@@ -100,8 +100,12 @@ public class GameTests
         Input.axes["Mouse X"] = 45;
         Input.axes["Mouse Y"] = 100;
         Engine.Frame(dt);
-        // A quarter turn right; the camera's pitch change is clamped to 90 degrees, so it looks up.
+        // A quarter turn right; the camera's pitch is clamped to 90 degrees, so it looks up.
         Assert.Equal(1, body.forward.x, 4);
+        Assert.Equal(1, Camera.main.transform.forward.y, 4);
+        // More of the same keeps it looking up: the total pitch is clamped too.
+        Input.axes.Remove("Mouse X");
+        Engine.Frame(dt);
         Assert.Equal(1, Camera.main.transform.forward.y, 4);
         Input.axes.Clear();
         Input.axes["Vertical"] = 1;
