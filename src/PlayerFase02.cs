@@ -119,7 +119,7 @@ public class PlayerFase02 : MonoBehaviour
         HUD_SCORE.text = score.ToString();
         HUD_VIDA.text = life.ToString();
 
-        GameOverr();
+        GameOver();
         Vendeu();
     }
     IEnumerator ReiniciarFase()
@@ -173,7 +173,7 @@ public class PlayerFase02 : MonoBehaviour
         }
     }
 
-    void GameOverr()
+    void GameOver()
     {
         if (life <= 0)
         {

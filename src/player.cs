@@ -125,7 +125,7 @@ public class Player : MonoBehaviour
         HUD_SCORE.text = score.ToString();
         HUD_VIDA.text = life.ToString();
 
-        GameOverr();
+        GameOver();
         Vendeu();
     }
     IEnumerator ReiniciarFase()
@@ -188,7 +188,7 @@ public class Player : MonoBehaviour
         }
     }
 
-    void GameOverr()
+    void GameOver()
     {
         if (life <= 0)
         {
