@@ -120,7 +120,7 @@ public class PlayerFase02 : MonoBehaviour
         HUD_VIDA.text = life.ToString();
 
         GameOver();
-        Vendeu();
+        Venceu();
     }
     IEnumerator ReiniciarFase()
     {
@@ -181,7 +181,7 @@ public class PlayerFase02 : MonoBehaviour
         }
     }
 
-    void Vendeu()
+    void Venceu()
     {
         // Requires exactly 30 collectibles to move on to the "Final" scene.
         if (score == 30 && !Ganhou.activeSelf)

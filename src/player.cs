@@ -126,7 +126,7 @@ public class Player : MonoBehaviour
         HUD_VIDA.text = life.ToString();
 
         GameOver();
-        Vendeu();
+        Venceu();
     }
     IEnumerator ReiniciarFase()
     {
@@ -196,7 +196,7 @@ public class Player : MonoBehaviour
         }
     }
 
-    void Vendeu()
+    void Venceu()
     {
         // Needs exactly 30. Each collectible adds one and is destroyed, so it counts only once.
         if (score == 30 && !Ganhou.activeSelf)
